@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+
+namespace Dicom.BELLAVANReceiveSmart.Services
+{
+	/// <summary>
+	/// Login response with its status.
+	/// </summary>
+	public class LoginDTO: EmptyDTO
+	{
+		[JsonProperty("login")]
+		public Login Login {get;set;}
+	}
+}
