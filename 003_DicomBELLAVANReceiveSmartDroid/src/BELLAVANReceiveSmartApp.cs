@@ -1,7 +1,8 @@
 using System;
 using Android.App;
 using Android.Runtime;
-using CALMENO.Mobile.Router.Model;
+using Android.Preferences;
+using CC.Utilities.Services;
 using Dicom.BELLAVANReceiveSmart.Services;
 
 namespace Dicom.BELLAVANReceiveSmart.Droid
@@ -42,9 +43,12 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
             Instance = this;
 
             // init objects
-            Service = new WebApiService((string)null);
+            // An empty or missing service_url keeps the service's built-in address.
+            var serviceUrl = PreferenceManager.GetDefaultSharedPreferences(this).GetString("service_url", null);
+            Service = new WebApiService(string.IsNullOrEmpty(serviceUrl) ? null : serviceUrl);
             AppRouter = new DicomRouter();
             Messages = new Messages();
+            ServiceErrorListener.Instance.ServiceError += OnServiceError;
 
             BluetoothScanner = new BluetoothBarcodeScanner();
             BluetoothScanner.Init();
@@ -57,6 +61,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
         public override void OnTerminate()
         {
             base.OnTerminate();
+            ServiceErrorListener.Instance.ServiceError -= OnServiceError;
             Service = null;
             AppRouter = null;
             Messages = null;
@@ -65,6 +70,14 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
             BluetoothScanner = null;
             Context = null;
             Instance = null;
+        }
+
+        /// <summary>
+        /// Request failures are reported here, possibly off the UI thread and without an exception.
+        /// </summary>
+        static void OnServiceError(Exception exception, IService service)
+        {
+            Messages?.ShowError(exception?.Message ?? Context.GetString(Resource.String.service_error));
         }
 
     }

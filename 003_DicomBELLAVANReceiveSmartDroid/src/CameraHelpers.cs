@@ -6,8 +6,6 @@ using Android.Media;
 using Android.Provider;
 using Android.Support.V4.Content;
 using Java.IO;
-using Java.Net;
-using Java.Util.Concurrent;
 using System;
 using static Android.Provider.MediaStore;
 

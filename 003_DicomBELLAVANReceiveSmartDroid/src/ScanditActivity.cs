@@ -42,7 +42,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 			ScanditLicense.AppKey = API_KEY;
 
 			var settings = ScanSettings.Create();
-			settings.SetSymbologyEnabled(Barcode.SymbologyCode128, true);
+			settings.SetSymbologyEnabled(ScanditBarcodePicker.Android.Recognition.Barcode.SymbologyCode128, true);
 			// The same code is not reported again within 2000 ms.
 			settings.CodeDuplicateFilter = 2000;
 

@@ -51,6 +51,9 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
         {
             switch (item.ItemId)
             {
+                case Resource.Id.btnNext:
+                    GoTo(Screens.Confirmation);
+                    break;
                 case Resource.Id.btnHelp:
                     GoTo(Screens.Help);
                     break;

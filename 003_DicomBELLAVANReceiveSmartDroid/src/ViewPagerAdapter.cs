@@ -9,7 +9,6 @@ using Android.Support.V4.View;
 using Android.Util;
 using Android.Views;
 using Java.Lang;
-using Android.Support.V4.Widget;
 
 namespace Dicom.BELLAVANReceiveSmart.Droid {
 	[Preserve(AllMembers = true)]

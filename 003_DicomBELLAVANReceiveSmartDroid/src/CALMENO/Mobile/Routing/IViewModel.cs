@@ -1,0 +1,6 @@
+namespace CALMENO.Mobile.Routing
+{
+	public interface IViewModel
+	{
+	}
+}
