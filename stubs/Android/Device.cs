@@ -156,9 +156,18 @@ namespace Android.Stubs
 			lock (gate)
 				if (busy || queue.Any(q => q.due <= clock.ElapsedMilliseconds + 2000))
 					return false;
+			var busyPool = BusyPool();
+			floor = Math.Min(floor, busyPool);
+			return Interlocked.Read(ref http) == 0 && ThreadPool.PendingWorkItemCount == 0 && busyPool <= floor;
+		}
+
+		static int floor;
+
+		static int BusyPool()
+		{
 			ThreadPool.GetAvailableThreads(out var free, out _);
 			ThreadPool.GetMaxThreads(out var max, out _);
-			return Interlocked.Read(ref http) == 0 && ThreadPool.PendingWorkItemCount == 0 && max - free - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0) <= 0;
+			return max - free - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
 		}
 
 		public static void WaitIdle(int timeoutMs = 30000)
@@ -189,6 +198,9 @@ namespace Android.Stubs
 			if (ui != null)
 				Shutdown();
 			app = appAssembly;
+			floor = BusyPool();
+			for (int i = 0; i < 10; i++, Thread.Sleep(20))
+				floor = Math.Min(floor, BusyPool());
 			DataDir = Path.GetFullPath(dataDir);
 			Directory.CreateDirectory(DataDir);
 			AppRes.Load(app);
@@ -211,6 +223,7 @@ namespace Android.Stubs
 				App.OnCreate();
 				var main = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 				App.StartActivity(new Intent(App, main));
+				Post(() => Print(ScreenText().TrimEnd()));
 			});
 		}
 
@@ -433,6 +446,8 @@ namespace Android.Stubs
 		{
 			var cam = Top as CameraApp ?? throw new InvalidOperationException("the camera is not open");
 			var output = (cam.Intent.GetParcelableExtra(MediaStore.ExtraOutput) as Android.Net.Uri)?.File ?? throw new InvalidOperationException("the camera request names no output file");
+			if (!File.Exists(file))
+				throw new InvalidOperationException("no file " + file);
 			File.Copy(file, output, true);
 			cam.result = Result.Ok;
 			cam.Finish();
