@@ -1,8 +1,10 @@
+using System.Linq;
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Android.Support.V4.View;
 using Android.Views;
+using Android.Widget;
 using CALMENO.Mobile.Routing;
 
 namespace Dicom.BELLAVANReceiveSmart.Droid
@@ -49,13 +51,35 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 			switch (item.ItemId)
 			{
 				case Resource.Id.btnNext:
-					GoTo(Screens.Confirmation);
+					Next();
 					break;
 				case Resource.Id.btnHelp:
 					GoTo(Screens.Help);
 					break;
 			}
 			return base.OnOptionsItemSelected(item);
+		}
+
+		async void Next()
+		{
+			var transaction = model.CurrentTransaction;
+			var validation = transaction.Validate();
+			if (transaction.Pieces.Any(p => p.State == PieceState.NOT_ARRIVED))
+			{
+				ConfirmAction(() =>
+				{
+					transaction.MarkAllPiecesMissing();
+					Next();
+				}, validation.Item2 + "\nMark them as missing?");
+				return;
+			}
+			if (!validation.Item1)
+			{
+				Toast.MakeText(this, validation.Item2, ToastLength.Long).Show();
+				return;
+			}
+			await model.CheckMisdirects();
+			GoTo(model.NeedMisdirectScreen ? Screens.ShipmentSummary : Screens.Confirmation, model);
 		}
 	}
 }

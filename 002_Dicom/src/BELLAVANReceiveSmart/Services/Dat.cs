@@ -32,8 +32,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
         public event EventHandler<CommitStateEventArgs> CommitStateChanged;
 
         /// <summary>
-        /// Percent is rounded to an int. Commit passes both fractions of 1 and values above 1, so
-        /// the callers decide what scale it is on.
+        /// Commit passes fractions of 1; they are sent as a rounded percentage from 0 to 100.
         /// </summary>
         private void SendCommitStateChanged(float percent, string message, int transIndex, int total)
         {
@@ -41,7 +40,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
             if (CommitStateChanged != null)
                 CommitStateChanged(this, new CommitStateEventArgs
                     {
-                        CompletionPercentage = (int)Math.Round(percent),
+                        CompletionPercentage = (int)Math.Round(percent * 100),
                         Message = message,
                         TransactionIndex = transIndex + 1,
                         OperationsCount = total
@@ -295,9 +294,9 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                         }
                         uploadRequest.UploadProgressChanged += (s, e) =>
                         {
-                            // TransferPercent ranges from 0 to 100, not 0 to 1. A half-finished
-                            // upload in the first of 2 transactions gives 0 + 0.1 + 0.4*50 = 20.1.
-                            percentage = (currentIndex * transactionImpact) + postImpact + (uploadImpact * e.TransferPercent);
+                            // TransferPercent ranges from 0 to 100. A half-finished upload in the
+                            // first of 2 transactions gives 0 + 0.1 + 0.4*0.5 = 0.3.
+                            percentage = (currentIndex * transactionImpact) + postImpact + (uploadImpact * e.TransferPercent / 100);
                             SendCommitStateChanged(percentage, "Uploading Images", currentIndex, total);
                         };
                         
