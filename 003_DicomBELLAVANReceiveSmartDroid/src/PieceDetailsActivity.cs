@@ -374,7 +374,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
                 if (CameraHelpers.IsResizeNeeded(file.Path, (int)MAX_IMAGE_WIDTH, (int)MAX_IMAGE_HEIGHT))
                 {
                     var bitmap = CameraHelpers.LoadAndResizeBitmap(file.Path, (int)MAX_IMAGE_WIDTH, (int)MAX_IMAGE_HEIGHT);
-                    var stream = new System.IO.FileStream(file.Path, System.IO.FileMode.OpenOrCreate);
+                    var stream = new System.IO.FileStream(file.Path, System.IO.FileMode.Create);
                     bitmap.Compress(CompressFormat.Jpeg, 100, stream);
                     stream.Flush();
                     stream.Close();

@@ -79,6 +79,11 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 			return view;
 		}
 
+		public override void OnResume() {
+			base.OnResume();
+			this.SetPiecesCount();
+		}
+
 		private void OnRemoveClick(object sender, EventArgs e) {
 			this.SetPiecesCount();
 		}
