@@ -212,7 +212,17 @@ namespace Android.App
 	{
 		ProgressDialogStyle style;
 		public ProgressDialog(Context context) : base(context) { }
-		public int Progress { get; set; }
+		int progress;
+		public int Progress
+		{
+			get => progress;
+			set
+			{
+				if (IsShowing && value != progress && style == ProgressDialogStyle.Horizontal)
+					Device.Print($"progress: {value}/{Max}");
+				progress = value;
+			}
+		}
 		public int Max { get; set; } = 100;
 		public bool Indeterminate { get; set; }
 		public void SetProgressStyle(ProgressDialogStyle style) => this.style = style;
