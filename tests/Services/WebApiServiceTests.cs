@@ -77,6 +77,9 @@ namespace Dicom.Tests.Services
 			Assert.Equal(10000, new FileInfo(Path.Combine(server.Uploads, uploaded)).Length);
 			Assert.Contains(events, e => e.Message == "Uploading Images");
 			Assert.Equal("Upload completed", events.Last().Message);
+
+			await service.Rollback();
+			Assert.False(service.HasActiveTransaction);
 		}
 	}
 }
