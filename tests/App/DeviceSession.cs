@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Android.Stubs;
 using Dicom.BELLAVANReceiveSmart.Droid;
+using SkiaSharp;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -57,6 +58,27 @@ namespace Dicom.Tests.App
 			Device.Type("etShipment", shipment);
 			Device.Tap("btnSearch");
 			return this;
+		}
+
+		/// <summary>
+		/// Types a piece number on the pieces screen and presses Done.
+		/// </summary>
+		public static void Enter(string number)
+		{
+			Device.Type("etWayBill", number);
+			Device.Ime("etWayBill");
+		}
+
+		/// <summary>
+		/// A blank picture file of that size, for the camera to answer with.
+		/// </summary>
+		public static string Picture(int width, int height)
+		{
+			var file = Path.GetTempFileName() + ".png";
+			using (var bitmap = new SKBitmap(width, height))
+			using (var data = bitmap.Encode(SKEncodedImageFormat.Png, 100))
+				File.WriteAllBytes(file, data.ToArray());
+			return file;
 		}
 
 		/// <summary>

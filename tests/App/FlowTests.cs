@@ -6,40 +6,24 @@ using Android.Stubs;
 using CALMENO.Mobile.Routing;
 using Dicom.BELLAVANReceiveSmart.Droid;
 using Dicom.BELLAVANReceiveSmart.Services;
-using SkiaSharp;
 using Xunit;
 
 namespace Dicom.Tests.App
 {
 	public class FlowTests
 	{
-		static string Jpeg()
-		{
-			var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".jpg");
-			using (var bitmap = new SKBitmap(64, 48))
-			using (var data = bitmap.Encode(SKEncodedImageFormat.Jpeg, 80))
-				File.WriteAllBytes(file, data.ToArray());
-			return file;
-		}
-
-		static void Receive(string number)
-		{
-			Device.Type("etWayBill", number);
-			Device.Ime("etWayBill");
-		}
-
 		static void PhotographFirstPiece()
 		{
 			Device.Item("lstPieces", 0);
 			Device.Menu("image");
-			Device.Photo(Jpeg());
+			Device.Photo(DeviceSession.Picture(64, 48));
 			Device.Back();
 		}
 
 		static DeviceSession WithP1000011Damaged()
 		{
 			var app = new DeviceSession().LogIn().Open("S1000001");
-			Receive("P1000011");
+			DeviceSession.Enter("P1000011");
 			Device.Item("lstPieces", 0);
 			Device.Select("spStatuses", 1);
 			Device.Back();
@@ -50,7 +34,7 @@ namespace Dicom.Tests.App
 		public void Next_ConfirmsMissingAsksForPhotosThenShowsTheSummaryWithLockedTransactions()
 		{
 			using var app = WithP1000011Damaged();
-			Receive("P1000021");
+			DeviceSession.Enter("P1000021");
 			Device.Ok();
 			Device.Menu("btnNext");
 			Assert.Contains("dialog: You have 3 items that are not scanned\nYou have 1 items that require photos to be taken\nMark them as missing?", app.Screen);
@@ -109,8 +93,8 @@ namespace Dicom.Tests.App
 		public void Restart_ReopensTheSavedScreenWithTheSameTransactionAndBackReachesHome()
 		{
 			var app = new DeviceSession().LogIn().Open("S1000001");
-			Receive("P1000011");
-			Receive("P1000021");
+			DeviceSession.Enter("P1000011");
+			DeviceSession.Enter("P1000021");
 			Device.Ok();
 			var before = app.Screen;
 			var token = WebApiService.Token;

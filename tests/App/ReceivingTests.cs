@@ -5,38 +5,22 @@ using Android.Graphics;
 using Android.Stubs;
 using Dicom.BELLAVANReceiveSmart.Droid;
 using Dicom.BELLAVANReceiveSmart.Services;
-using SkiaSharp;
 using Xunit;
 
 namespace Dicom.Tests.App
 {
 	public class ReceivingTests
 	{
-		static void Enter(string number)
-		{
-			Device.Type("etWayBill", number);
-			Device.Ime("etWayBill");
-		}
-
-		static string Picture(int width, int height)
-		{
-			var file = System.IO.Path.GetTempFileName() + ".png";
-			using (var bitmap = new SKBitmap(width, height))
-			using (var data = bitmap.Encode(SKEncodedImageFormat.Png, 100))
-				File.WriteAllBytes(file, data.ToArray());
-			return file;
-		}
-
 		[Fact]
 		public void TypedNumbers_CountListAndRefuseWhatDoesNotBelong()
 		{
 			using var app = new DeviceSession().LogIn().Open("S1000001");
-			Enter("x1000011");
+			DeviceSession.Enter("x1000011");
 			Assert.Contains("tvPieces: 1/4", app.Screen);
 			Assert.Contains("tvLastScannedItem: P1000011", app.Screen);
 			Assert.Contains("P1000011 | RECEIVED", app.Screen);
 
-			Enter("P1000021");
+			DeviceSession.Enter("P1000021");
 			Assert.Contains("dialog: P1000021 is not part of this shipment", app.Screen);
 			Device.Ok();
 			Assert.Contains("tvPieces: 2/5", app.Screen);
@@ -47,7 +31,7 @@ namespace Dicom.Tests.App
 
 			Device.Back();
 			app.Open("S2000001");
-			Enter("P1000012");
+			DeviceSession.Enter("P1000012");
 			Assert.Contains("toast: That barcode isn't part of this shipment", app.Log);
 			Assert.Contains("tvPieces: 0/0", app.Screen);
 
@@ -57,9 +41,9 @@ namespace Dicom.Tests.App
 					"&refnum=S1000001&parcelid=P1000011,P1000012,P1000013&notrecieved=P1000014", null).Result.EnsureSuccessStatusCode();
 			app.Open("S1000001");
 			Assert.Contains("P1000014 | MISSING", app.Screen);
-			Enter("P1000012");
+			DeviceSession.Enter("P1000012");
 			Assert.Contains("toast: Only missing items may be scanned", app.Log);
-			Enter("P1000014");
+			DeviceSession.Enter("P1000014");
 			Assert.Contains("P1000014 | RECEIVED", app.Screen);
 		}
 
@@ -113,7 +97,7 @@ namespace Dicom.Tests.App
 		public void PieceDetails_StateNeedingPhotosTakesResizesAndRemovesThem()
 		{
 			using var app = new DeviceSession().LogIn().Open("S1000001");
-			Enter("P1000011");
+			DeviceSession.Enter("P1000011");
 			Device.Item("lstPieces", 0);
 			Assert.Contains("spStatuses: RECEIVED", app.Screen);
 			Assert.Contains("menu: save (Save)", app.Screen);
@@ -121,14 +105,14 @@ namespace Dicom.Tests.App
 			Assert.Contains("menu: image (Take photo), save (Save)", app.Screen);
 
 			Device.Menu("image");
-			Device.Photo(Picture(2400, 1600));
+			Device.Photo(DeviceSession.Picture(2400, 1600));
 			var taken = Directory.GetFiles(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath).Single();
 			var bounds = new BitmapFactory.Options { InJustDecodeBounds = true };
 			BitmapFactory.DecodeFile(taken, bounds);
 			Assert.Equal((1920, 1280), (bounds.OutWidth, bounds.OutHeight));
 			Assert.Equal(new byte[] { 0xFF, 0xD9 }, File.ReadAllBytes(taken)[^2..]);
 			Device.Menu("image");
-			Device.Photo(Picture(64, 48));
+			Device.Photo(DeviceSession.Picture(64, 48));
 			Assert.Contains("removePicture2", app.Screen);
 
 			Device.Tap("removePicture1");
@@ -148,7 +132,7 @@ namespace Dicom.Tests.App
 			using var app = new DeviceSession().LogIn().Open("S1000001");
 			Device.Tap("btnNoLabel");
 			Device.Back();
-			Enter("P2000011");
+			DeviceSession.Enter("P2000011");
 			Assert.Contains("P2000011 | MISDIRECTED", app.Screen);
 
 			Device.Tap("removePiece", 1);
