@@ -38,7 +38,6 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 			TypeNameHandling = TypeNameHandling.Auto,
 			PreserveReferencesHandling = PreserveReferencesHandling.Objects,
 			ContractResolver = new PrivateSetterResolver(),
-			SerializationBinder = new ViewModelBinder(),
 			Converters = { new PieceCollectionConverter() }
 		};
 
@@ -116,18 +115,6 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 					stack = new List<NavItem>();
 				}
 			});
-		}
-
-		/// <summary>
-		/// Only view model types are named in the saved text, so no other type is created from it.
-		/// </summary>
-		class ViewModelBinder : DefaultSerializationBinder
-		{
-			public override Type BindToType(string assemblyName, string typeName)
-			{
-				var type = base.BindToType(assemblyName, typeName);
-				return typeof(IViewModel).IsAssignableFrom(type) ? type : throw new JsonSerializationException("Not a view model: " + typeName);
-			}
 		}
 
 		/// <summary>

@@ -216,9 +216,11 @@ namespace Android.Stubs
 			{
 				var type = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null);
 				App = type == null ? new Application() : (Application)Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { Java.Lang.Object.NewHandle(), JniHandleOwnership.DoNotTransfer }, null);
-				var edit = PreferenceManager.GetDefaultSharedPreferences(App).Edit();
+				var shared = PreferenceManager.GetDefaultSharedPreferences(App);
+				var edit = shared.Edit();
 				foreach (var p in prefs ?? new Dictionary<string, string>())
-					edit.PutString(p.Key, p.Value);
+					if (shared.GetString(p.Key, null) == null)
+						edit.PutString(p.Key, p.Value);
 				edit.Commit();
 				App.OnCreate();
 				var main = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);

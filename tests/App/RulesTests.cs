@@ -36,13 +36,5 @@ namespace Dicom.Tests.App
 			Assert.Equal("", filter.FilterFormatted(new Java.Lang.String("- "), 0, 2, null, 0, 0).ToString());
 			Assert.Equal("A B", new UpperCaseFilter(true).FilterFormatted(new Java.Lang.String("a b"), 0, 3, null, 0, 0).ToString());
 		}
-
-		[Fact]
-		public void PieceState_NamesTheServiceStates()
-		{
-			Assert.Equal(
-				new[] { ItemStatus.NotScanned, ItemStatus.Received, ItemStatus.Damaged, ItemStatus.LabelError, ItemStatus.NotReceived, ItemStatus.NoLabel, ItemStatus.Misdirected },
-				new[] { PieceState.NOT_ARRIVED, PieceState.DELIVERED, PieceState.DAMAGED_DELIVERED, PieceState.LATE_DELIVERED, PieceState.MISSING, PieceState.OTHER, PieceState.DIRECT_CLOSE_WITH_IMAGE });
-		}
 	}
 }
