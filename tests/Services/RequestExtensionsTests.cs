@@ -62,6 +62,9 @@ namespace Dicom.Tests.Services
 			var ex = await Assert.ThrowsAsync<WebServiceException>(() => RestRequest.For(null, server.BaseUrl).Get("x").Execute<Echo>());
 			Assert.Equal("3", ex.Status);
 			Assert.Equal(new[] { "first", "second" }, ex.Messages);
+
+			server.Answer = "not json";
+			Assert.Null(await RestRequest.For(null, server.BaseUrl).Get("x").Execute<Echo>());
 		}
 
 		[Fact]

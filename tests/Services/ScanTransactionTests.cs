@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -97,6 +98,7 @@ namespace Dicom.Tests.Services
 		{
 			var transaction = await Start("S1000001");
 			var damaged = await Receive(transaction, "P1000011", ItemStatus.Damaged);
+			damaged.ScanTime = new DateTime(2026, 12, 14, 15, 30, 0);
 			var photo = Photo();
 			damaged.RegisterImage(photo);
 			await Receive(transaction, "P1000012");
@@ -106,15 +108,30 @@ namespace Dicom.Tests.Services
 			transaction.MarkAllPiecesMissing();
 
 			var dict = await transaction.ToDict();
-			var stamp = damaged.ScanTime.ToString("MMddyyyyhhmmss");
 			Assert.Equal("S1000001", dict["refnum"]);
 			Assert.Equal("P1000012", dict["parcelid"]);
 			Assert.Equal("P1000011", dict["damage"]);
 			Assert.Equal("P1000013,P1000014", dict["notrecieved"]);
-			Assert.Equal($"S1000001_{stamp}_damaged_P1000011_1_1234.jpg", dict["imagesdamage"]);
-			Assert.Equal($"S1000001_{noLabel.ScanTime:MMddyyyyhhmmss}_nolabel_0_PS7_0_0_1.jpg", dict["nolabel"]);
+			Assert.Equal("S1000001_12142026153000_damaged_P1000011_1_1234.jpg", dict["imagesdamage"]);
+			Assert.Equal($"S1000001_{noLabel.ScanTime:MMddyyyyHHmmss}_nolabel_0_PS7_0_0_1.jpg", dict["nolabel"]);
 			Assert.Equal(new[] { photo.Substring(7), dict["imagesdamage"] }, new[] { dict.FilesForUpload[0].Item1, dict.FilesForUpload[0].Item2 });
 			Assert.Equal(2, dict.FilesForUpload.Count);
+		}
+
+		[Fact]
+		public async Task ToDict_JoinsMisdirectedPiecesToTheReceivedAndLabelErrorLists()
+		{
+			var transaction = await Start("S1000001");
+			await Receive(transaction, "P1000011");
+			var labelError = await Receive(transaction, "P1000012", ItemStatus.LabelError);
+			labelError.RegisterImage(Photo());
+			transaction.Pieces[2].State = ItemStatus.Misdirected;
+			transaction.Pieces[3].State = ItemStatus.Misdirected;
+			transaction.Pieces[3].IsLabeledError = true;
+
+			var dict = await transaction.ToDict();
+			Assert.Equal("P1000011,P1000013", dict["parcelid"]);
+			Assert.Equal((await labelError.GetImageNames(transaction)).Single().Item2 + ",P1000014", dict["labelerror"]);
 		}
 	}
 }

@@ -81,5 +81,22 @@ namespace Dicom.Tests.Services
 			await service.Rollback();
 			Assert.False(service.HasActiveTransaction);
 		}
+
+		[Fact]
+		public async Task AnswersWithoutStatusCodeOrUnreadable_FailWithAServiceException()
+		{
+			await LogIn();
+			var transaction = await service.StartTransaction(await service.GetShipment("S1000001"));
+			using (var other = new RecordingServer())
+			{
+				var failing = new WebApiService(other.BaseUrl);
+				other.Answer = "{\"status\":{\"results\":{\"message\":\"Service unavailable\"}}}";
+				var ex = await Assert.ThrowsAsync<ServiceException>(() => failing.Login("clerk1", "dock-one"));
+				Assert.Equal("Service unavailable", ex.Message);
+
+				other.Answer = "not json";
+				await Assert.ThrowsAsync<ServiceException>(() => failing.Commit(new List<ScanTransaction> { transaction }));
+			}
+		}
 	}
 }

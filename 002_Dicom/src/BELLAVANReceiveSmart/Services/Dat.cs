@@ -255,9 +255,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                     var postImpact = transactionImpact / 5;
                     var uploadImpact = (4 * transactionImpact) / 5;
                     var act = transaction.Shipment.IsMisdirected ? "misdirect" : "saveshipment";
-                    // The timestamp uses the 12-hour "hh" format with no AM/PM, so morning and
-                    // evening times look the same.
-                    var loginfo = DateTime.Now.ToString("MMddyyyyhhmmss");
+                    var loginfo = DateTime.Now.ToString("MMddyyyyHHmmss");
                     var request = RestRequest
                             .For(this, ServiceUrl)
                             .WithXForm()
@@ -278,10 +276,11 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                     }
                     //Posting request
                     SendCommitStateChanged(percentage, "Uploading data", currentIndex, total);
-                    // A failed post yields a null response, so the status added here can be null.
                     var response = await request.ExecuteClean<EmptyDTO>();
                     percentage += postImpact;
                     status = ResolveStatus(response);
+                    if (status == null)
+                        throw new ServiceException("There was a problem with the request, Please try again later");
                     statuses.Add(status);
                     SendCommitStateChanged(percentage, "Uploading Images", currentIndex, total);
                     if (queryDict.FilesForUpload.Count > 0)
@@ -314,12 +313,12 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                     // Percentage is reset to the exact boundary, which discards any drift left by
                     // the upload callbacks.
                     percentage = currentIndex * transactionImpact;
-                    SendCommitStateChanged(percentage, "Transaction completed", currentIndex, total);
+                    SendCommitStateChanged(percentage, "Transaction completed", currentIndex - 1, total);
 
                 }
 
                 percentage = 1.0f;
-                SendCommitStateChanged(percentage, "Upload completed", total, total);
+                SendCommitStateChanged(percentage, "Upload completed", total - 1, total);
                 // The last failed status wins. If every step succeeded, the final status is
                 // returned.
                 return statuses.LastOrDefault(p => !p.IsOk) ?? statuses.Last();

@@ -94,8 +94,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                 var img = path.ToLower().StartsWith("file://") ? path.Substring(7) : path;
                 var imgf = await FileSystem.Current.GetFileFromPathAsync(img);
                 var refnum = trans.Shipment.ShipmentNumber;
-                // Uses 12-hour "hh" with no AM/PM, so 1 PM and 1 AM give the same digits.
-                var datetime = this.ScanTime.ToString("MMddyyyyhhmmss");
+                var datetime = this.ScanTime.ToString("MMddyyyyHHmmss");
                 var parcelID = this.Waybill;
                 var ext = img.Substring(img.LastIndexOf('.') + 1).ToLower();
                 // The file is opened only to read its byte length for the name.

@@ -14,8 +14,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
         public string Message { get; set; }
 
         public bool IsOk { get {
-                // A null StatusCode that is not "0" throws on ToUpper.
-                return this.StatusCode == 0.ToString() || this.StatusCode.ToUpper() == "OK" || this.StatusCode.ToUpper() == "SUCCESS";
+                return this.StatusCode == 0.ToString() || this.StatusCode?.ToUpper() == "OK" || this.StatusCode?.ToUpper() == "SUCCESS";
             }
         }
 

@@ -13,6 +13,10 @@ namespace Dicom.BELLAVANReceiveSmart.Services
         public TransactionDict() {
             FilesForUpload = new List<Tuple<string, string>>();    
         }
+
+        public void Append(string key, string value) {
+            this[key] = this.ContainsKey(key) ? this[key] + "," + value : value;
+        }
     }
     /// <summary>
     /// One shipment's scan, with separate transactions for pieces found to belong to other
@@ -300,9 +304,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                 switch (g.Key)
                 {
                     case ItemStatus.Received:
-                        // A later misdirected group may overwrite this key with its own received
-                        // pieces.
-                        result["parcelid"] = string.Join(",", pieces);
+                        result.Append("parcelid", string.Join(",", pieces));
                         break;
                     case ItemStatus.Damaged:
                         result["damage"] = string.Join(",", pieces);
@@ -324,9 +326,8 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                             images.Add(string.Join(",", i.Select(p1 => p1.Item2)));
                             result.FilesForUpload.AddRange(i);
                         }
-                        // Shares the "labelerror" key with misdirected label errors; the later
-                        // group wins.
-                        result["labelerror"] = string.Join(",", images);
+                        // Shares the "labelerror" key with misdirected label errors.
+                        result.Append("labelerror", string.Join(",", images));
                         break;
                     case ItemStatus.Misdirected:
                         var labelError = new List<Piece>();
@@ -346,11 +347,11 @@ namespace Dicom.BELLAVANReceiveSmart.Services
 
                         if (labelErrors.Count() > 0)
                         {
-                            result["labelerror"] = string.Join(",", labelErrors);
+                            result.Append("labelerror", string.Join(",", labelErrors));
                         }
                         if (receivedPieces.Count() > 0)
                         {
-                            result["parcelid"] = string.Join(",", receivedPieces);
+                            result.Append("parcelid", string.Join(",", receivedPieces));
                         }
                         images = new List<string>();
                         foreach (var p in piecesList)

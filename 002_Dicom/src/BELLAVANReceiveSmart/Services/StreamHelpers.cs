@@ -39,6 +39,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                         notifyProgress.Invoke((i+1)*progress);
                     }
                 }
+                stream.Dispose();
             }).Unwrap();
         }
 

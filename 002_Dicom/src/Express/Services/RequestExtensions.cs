@@ -110,9 +110,7 @@ namespace Dicom.Express.Services
 				{
 					var stringContent = await response.Content.ReadAsStringAsync();
 
-					// typeof(T) is a Type, never an ICollection, so this shortcut never fires.
-					// Empty content falls through to deserialization.
-					if (string.IsNullOrEmpty(stringContent) && typeof(T) is ICollection)
+					if (string.IsNullOrEmpty(stringContent) && typeof(ICollection).IsAssignableFrom(typeof(T)))
 						return Activator.CreateInstance<T>();
 
 					result = JsonConvert.DeserializeObject<T>(stringContent);
@@ -158,7 +156,7 @@ namespace Dicom.Express.Services
             {
                 var stringContent = await response.Content.ReadAsStringAsync();
 
-                if (string.IsNullOrEmpty(stringContent) && typeof(T) is ICollection)
+                if (string.IsNullOrEmpty(stringContent) && typeof(ICollection).IsAssignableFrom(typeof(T)))
                     return Activator.CreateInstance<T>();
 
                 result = JsonConvert.DeserializeObject<T>(stringContent);
@@ -181,8 +179,10 @@ namespace Dicom.Express.Services
 		public static async Task<T> Execute<T>(this RestRequest request, bool raiseException = false)
 		{
 			var res = await request.ExecuteClean<RestReponse<T>>(raiseException);
-			// Any non-null status other than "0" throws, carrying the server messages. A null res
-			// throws NullReferenceException.
+			// A failed request was already reported, and gives default(T). Any non-null status
+			// other than "0" throws, carrying the server messages.
+			if (res.IsNull())
+				return default(T);
 			if (!res.Status.IsNull() && res.Status != "0")
 			{
 				throw new WebServiceException(res.Message, res.Status);
@@ -297,7 +297,7 @@ namespace Dicom.Express.Services
 		{
 			var req_method = GetHttpMethodFromName(method);
 
-			// A new HttpClient is created for every request.
+			// A new HttpClient is created for every request, and disposed with its message.
 			var client = new HttpClient();
 
 
@@ -408,6 +408,11 @@ namespace Dicom.Express.Services
 			catch (Exception ex)
 			{
 				throw ex;
+			}
+			finally
+			{
+				message.Dispose();
+				client.Dispose();
 			}
 		}
 
