@@ -38,22 +38,14 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 		void OnReceive(Intent intent)
 		{
 			var args = new BarcodeScanEventArgs();
-			try
+			if (intent.Action == ScanApiMessagesHandler.NotifyDecodedData)
 			{
-				if (intent.Action == ScanApiMessagesHandler.NotifyDecodedData)
-				{
-					args.Data = Barcode.PatchBarcode(intent.GetStringExtra(ScanApiMessagesHandler.ExtraDecodeddata));
-					args.IsValid = Barcode.IsValidBarcode(args.Data, EntryType.Scanner);
-				}
-				else
-				{
-					args.Error = new Exception(intent.GetStringExtra(ScanApiMessagesHandler.ExtraErrorMessage));
-				}
+				args.Data = Barcode.PatchBarcode(intent.GetStringExtra(ScanApiMessagesHandler.ExtraDecodeddata));
+				args.IsValid = Barcode.IsValidBarcode(args.Data, EntryType.Scanner);
 			}
-			catch (FormatException ex)
+			else
 			{
-				// PatchBarcode throws on some malformed codes; the scan is then reported as an error.
-				args.Error = ex;
+				args.Error = new Exception(intent.GetStringExtra(ScanApiMessagesHandler.ExtraErrorMessage));
 			}
 			OnScanResult?.Invoke(this, args);
 		}

@@ -38,7 +38,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 			view.SetText (Resource.Id.txt_description, item.Shipment.ShipmentNumber);
 
 			view.FindViewById<LinearLayout> (Resource.Id.layout_cobsoles).Visibility = ViewStates.Gone;
-			view.SetText (Resource.Id.txt_qty, "4 pcs");
+			view.SetText (Resource.Id.txt_qty, string.Format("{0} pcs", item.Pieces.Count));
 			view.FindViewById<ImageView>(Resource.Id.img_cross).Visibility = ViewStates.Gone;
 
 			var img = view.FindViewById<ImageView>(Resource.Id.imgstatus);

@@ -24,7 +24,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
         /// <summary>
         /// Pairing starts each time the dialog starts.
         /// </summary>
-        public override void OnStart()
+        protected override void OnStart()
         {
             base.OnStart();
             BELLAVANReceiveSmartApp.BluetoothScanner.Pair(device.Name, hostAddress);  

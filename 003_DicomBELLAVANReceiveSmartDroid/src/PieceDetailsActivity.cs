@@ -383,7 +383,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
             }
             catch (Exception ex)
             {
-                System.Console.WriteLine("RESIZE_AND_SAVE", ex.Message);
+                System.Console.WriteLine("RESIZE_AND_SAVE: {0}", ex.Message);
             }
         }
 
@@ -393,9 +393,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
         /// </summary>
         public Bitmap ScaleDownIfNeeded(Bitmap realImage)
         {
-            var bitmapPixels = realImage.Width * realImage.Height;
-            var imagePixels = MAX_IMAGE_WIDTH * MAX_IMAGE_HEIGHT;
-            if (bitmapPixels > imagePixels)
+            if (realImage.Width > MAX_IMAGE_WIDTH || realImage.Height > MAX_IMAGE_HEIGHT)
             {
                 float ratio = Math.Min(
                         (float)MAX_IMAGE_WIDTH / realImage.Width,

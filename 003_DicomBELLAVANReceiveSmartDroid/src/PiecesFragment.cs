@@ -65,6 +65,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 			var cameraImageView = view.FindViewById<ImageView>(Resource.Id.imgCameraIcon);
             
 			if (!this.model.IsLocked) {
+				BELLAVANReceiveSmartApp.BluetoothScanner.OnScanResult -= this.OnBluetoothScan;
 				BELLAVANReceiveSmartApp.BluetoothScanner.OnScanResult += this.OnBluetoothScan;
 				cameraImageView.Click += this.OnCameraScanClick;
 			}

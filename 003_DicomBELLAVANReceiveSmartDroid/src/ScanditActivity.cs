@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -167,10 +168,11 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 		{
 			if (OnBarcodeScanned != null)
 			{
+				var codes = p0.NewlyRecognizedCodes.ToList();
 				RunOnUiThread(() =>
 				{
-					foreach (var barcode in p0.NewlyRecognizedCodes)
-						OnBarcodeScanned(new BarcodeScanEventArgs(barcode.Data));
+					foreach (var barcode in codes)
+						OnBarcodeScanned?.Invoke(new BarcodeScanEventArgs(barcode.Data));
 				});
 			}
 		}
@@ -186,11 +188,11 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 		}
 
 		/// <summary>
-		/// Finishes the live instance and throws if none exists.
+		/// Finishes the live instance, if one exists.
 		/// </summary>
 		public static void Stop()
 		{
-			instance.Finish();
+			instance?.Finish();
 		}
 		
 		/// <summary>

@@ -15,7 +15,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
         {
             base.OnCreate(bundle);
             SetContentView(Resource.Layout.activity_splash);
-            InitApp();
+            await InitApp();
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
                 }
                 // Finish so Back from the resumed screen does not return to the splash.
                 Finish();
-            });
+            }).Unwrap();
         }
     }
 }

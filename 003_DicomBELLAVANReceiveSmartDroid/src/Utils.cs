@@ -20,7 +20,7 @@ using Android.Views;
 namespace Dicom.BELLAVANReceiveSmart.Droid {
 	[Preserve(AllMembers = true)]
 	public class CurrencyFormatInputFilter : Java.Lang.Object, Android.Text.IInputFilter {
-		const string CurrencyRegex = @"(0|[1-9]+[0-9]*)(\.[0-9]{1,2})?";
+		const string CurrencyRegex = @"^(0|[1-9]+[0-9]*)(\.[0-9]{0,2})?$";
 
 		public Java.Lang.ICharSequence FilterFormatted(Java.Lang.ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend) {
 			try {
@@ -33,10 +33,9 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 					if (total.Count(x => x == '.') > 1) {
 						total = total.Substring(0, total.IndexOf('.'));
 					}
-					// The regex is not anchored, so it matches any text containing a digit; the
-					// character is then returned as-is.
+					// Text that is not an amount with up to two decimals rejects the input.
 					if (!string.IsNullOrEmpty(total) && !Regex.IsMatch(total, CurrencyRegex)) {
-						return new Java.Lang.String(inputChar.ToString());
+						return new Java.Lang.String(string.Empty);
 					}
 				}
 			} catch (System.Exception) {
@@ -91,11 +90,10 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 				return string.Empty;
 			}
 			string result = barcode.ToUpper();
-			// For 10-character codes starting H, M or R, a last digit outside 1–4 becomes "1",
-			// e.g. "H123456789" becomes "H123456781". A non-digit last character makes
-			// Convert.ToInt16 throw.
+			// For 10-character codes starting H, M or R, a last character outside 1–4 becomes "1",
+			// e.g. "H123456789" becomes "H123456781".
 			if (result.Length == 10 && (result.StartsWith("H", StringComparison.Ordinal) || result.StartsWith("M", StringComparison.Ordinal) || result.StartsWith("R", StringComparison.Ordinal))) {
-				short checkDigit = Convert.ToInt16(result.Substring(9, 1), CultureInfo.InvariantCulture);
+				short.TryParse(result.Substring(9, 1), NumberStyles.None, CultureInfo.InvariantCulture, out short checkDigit);
 				if (checkDigit < 1 || checkDigit >= 5) {
 					result = result.Substring(0, 9) + "1";
 				}

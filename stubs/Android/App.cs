@@ -226,8 +226,6 @@ namespace Android.App
 		public int Max { get; set; } = 100;
 		public bool Indeterminate { get; set; }
 		public void SetProgressStyle(ProgressDialogStyle style) => this.style = style;
-		public new virtual void OnStart() => base.OnStart();
-		internal override void Started() => OnStart();
 		internal override string Shown => base.Shown + (style == ProgressDialogStyle.Horizontal ? $" ({Progress}/{Max})" : " (...)");
 	}
 

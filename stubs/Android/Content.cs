@@ -289,7 +289,9 @@ namespace Android.Media
 		readonly string name;
 		MediaPlayer(string name) { this.name = name; }
 		public static MediaPlayer Create(Android.Content.Context context, int resid) => new MediaPlayer(AppRes.Name("raw", resid));
-		public void Start() => Device.Print("sound: " + name);
+		public event EventHandler Completion;
+		public void Start() { Device.Print("sound: " + name); Completion?.Invoke(this, EventArgs.Empty); }
+		public void Release() { }
 	}
 
 	public class ExifInterface : Java.Lang.Object

@@ -12,6 +12,7 @@ namespace Dicom.Tests.App
 			Assert.Equal("", Barcode.PatchBarcode(null));
 			Assert.Equal("H123456781", Barcode.PatchBarcode("h123456789"));
 			Assert.Equal("H123456783", Barcode.PatchBarcode("H123456783"));
+			Assert.Equal("H123456781", Barcode.PatchBarcode("H12345678A"));
 			Assert.Equal("S12345678", Barcode.PatchBarcode("?12345678"));
 			Assert.Equal("71234567890", Barcode.PatchBarcode("?1234567890"));
 			Assert.Equal("", Barcode.PatchBarcode("P1~000011"));

@@ -12,7 +12,7 @@ namespace Dicom.Express.MonoDroid
         {
             // Create returns the player already prepared, so Start can follow directly.
             var mp = MediaPlayer.Create(context, soundFileId);
-
+            mp.Completion += (sender, e) => mp.Release();
             mp.Start();
         }
     }
