@@ -306,6 +306,8 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                             status = secondres.Status.ResponseStatus;
                             statuses.Add(status);
                         }
+                        else
+                            throw new ServiceException("There was a problem with the request, Please try again later");
                     }
 
 
