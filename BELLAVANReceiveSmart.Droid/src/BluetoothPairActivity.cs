@@ -6,6 +6,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using Com.Dicom.Mobile.Barcodescanner;
 using Dicom.BELLAVANReceiveSmart.Services;
 
 namespace Dicom.BELLAVANReceiveSmart.Droid
@@ -37,8 +38,8 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 
 			// Both actions share one receiver, created on the first registration and registered
 			// once per action.
-			RegisterBroadcastReceiver("com.dicom.mobile.barcodescanner.NotifyErrorMessage");
-			RegisterBroadcastReceiver("com.dicom.mobile.barcodescanner.NotifyEzPairCompleted");
+			RegisterBroadcastReceiver(ScanApiMessagesHandler.NotifyErrorMessage);
+			RegisterBroadcastReceiver(ScanApiMessagesHandler.NotifyEzPairCompleted);
 		}
 
 		void RegisterBroadcastReceiver(string eventId)

@@ -42,9 +42,8 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 			view.FindViewById<ImageView>(Resource.Id.img_cross).Visibility = ViewStates.Gone;
 
 			var img = view.FindViewById<ImageView>(Resource.Id.imgstatus);
-            // Status image key: "1" for misdirected shipments, "DL" otherwise.
-            var path = item.Shipment.IsMisdirected ? "1" : "DL";
-			img.SetImageDrawable(StringHelper.GetStatusImage(path, this.context));
+            var status = item.Shipment.IsMisdirected ? ItemStatus.Misdirected : ItemStatus.Received;
+			img.SetImageDrawable(StringHelper.GetStatusImage(status, this.context));
 
 			var txtPcs = view.FindViewById<TextView>(Resource.Id.txt_pcs);
 			txtPcs.Visibility = ViewStates.Visible;

@@ -1,5 +1,6 @@
 using System;
 using Android.Content;
+using Com.Dicom.Mobile.Barcodescanner;
 using Dicom.BELLAVANReceiveSmart.Services;
 
 namespace Dicom.BELLAVANReceiveSmart.Droid
@@ -19,9 +20,9 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 		public override void OnReceive(Context context, Intent intent)
 		{
 			var args = new PairingEventArgs();
-            if (intent.Action.Contains("com.dicom.mobile.barcodescanner.NotifyErrorMessage"))
+            if (intent.Action.Contains(ScanApiMessagesHandler.NotifyErrorMessage))
 			{
-				args.Error = intent.GetStringExtra("com.dicom.mobile.barcodescanner.ErrorMessage");
+				args.Error = intent.GetStringExtra(ScanApiMessagesHandler.ExtraErrorMessage);
 			}
 
 			if (OnReceiveMessage.IsNotNull())

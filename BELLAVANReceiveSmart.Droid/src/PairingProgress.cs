@@ -1,6 +1,7 @@
 using System;
 using Android.App;
 using Android.Content;
+using Com.Dicom.Mobile.Barcodescanner;
 using Dicom.BELLAVANReceiveSmart.Services;
 
 namespace Dicom.BELLAVANReceiveSmart.Droid
@@ -34,7 +35,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
         {
             base.OnStop();
 			// StopEzPair is broadcast whenever the dialog stops, whether or not pairing finished.
-			var stopIntent = new Intent("com.dicom.mobile.barcodescanner.StopEzPair");
+			var stopIntent = new Intent(ScanApiMessagesHandler.StopEzPair);
             Context.SendBroadcast(stopIntent);
 		}
 	}

@@ -93,7 +93,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 			// The new unlabelled piece goes to index 0 so that SetSelected(0) below points at it
 			// before navigating to the piece screen.
 			this.transaction.Pieces.Insert(0, new Piece {
-				State = "NL", ScanTime = DateTime.Now
+				State = ItemStatus.NoLabel, ScanTime = DateTime.Now
 			});
 			transaction.IsDirty = true;
 			this.transaction.Pieces.SetSelected(0);
@@ -125,7 +125,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 		private void SetPiecesCount() {
 			// Shows pieces not in state "NA" over all pieces, so 3 scanned of 5 listed with 2 "NA"
 			// reads "3/5".
-			int pieceCount = this.transaction.Pieces.Count(p => p.State != "NA");
+			int pieceCount = this.transaction.Pieces.Count(p => p.State != ItemStatus.NotScanned);
 			this.tvPieces.Text = string.Format("{0}/{1}", pieceCount, this.transaction.Pieces.Count);
 		}
 
@@ -153,7 +153,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 			// scanned again.
 			if (this.transaction.IsResolved) {
 				var error = this.transaction.Pieces.FirstOrDefault(p => p.Waybill == waybill);
-				if (error.IsNull() || error.State != "19") {
+				if (error.IsNull() || error.State != ItemStatus.NotReceived) {
 					Toast.MakeText(this.Activity, "Only missing items may be scanned", ToastLength.Long).Show();
 					return;
 				}

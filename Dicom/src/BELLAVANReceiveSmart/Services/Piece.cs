@@ -21,7 +21,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
         /// </summary>
         public bool RequiresImage {
             get {
-                return State == "DD" || State == "NL" || State == "LE" || State == "1";
+                return State == ItemStatus.Damaged || State == ItemStatus.NoLabel || State == ItemStatus.LabelError || State == ItemStatus.Misdirected;
             }
         }
         /// <summary>
@@ -29,7 +29,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
         /// </summary>
         public bool CanRemove {
             get {
-                return State == "1" || State == "NL";
+                return State == ItemStatus.Misdirected || State == ItemStatus.NoLabel;
             }
         }
 

@@ -56,14 +56,14 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                     }
                     else
                     {
-                        state = shipment.IsMisdirected ? "1" : "NA";
+                        state = shipment.IsMisdirected ? ItemStatus.Misdirected : ItemStatus.NotScanned;
                     }
                     Pieces.Add(new Piece { Waybill = p[0], State = state, ScanTime = DateTime.Now });
                 }
             }
 
             //all pieces scanned
-            var pSame = Pieces.All(p => p.State != "NA");
+            var pSame = Pieces.All(p => p.State != ItemStatus.NotScanned);
             // A misdirected shipment counts as resolved once it has any piece.
             IsResolved = (pSame && !shipment.IsMisdirected) || (shipment.IsMisdirected && Pieces.Count > 0);
         }
@@ -72,9 +72,9 @@ namespace Dicom.BELLAVANReceiveSmart.Services
             var valid = true;
             var message = "";
             //explain why validation failed
-            var notScannedCount = Pieces.Count(p => p.State == "NA");
+            var notScannedCount = Pieces.Count(p => p.State == ItemStatus.NotScanned);
             // Misdirected pieces are not counted here even though RequiresImage is true for them.
-            var requiresImageCount = Pieces.Count(p => p.RequiresImage && p.ImagePaths.Count == 0 && p.State != "1");
+            var requiresImageCount = Pieces.Count(p => p.RequiresImage && p.ImagePaths.Count == 0 && p.State != ItemStatus.Misdirected);
 
             if (notScannedCount > 0)
             {
@@ -110,7 +110,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
         {
             get
             {
-                var valid = Pieces.All(p => p.State != "NA");
+                var valid = Pieces.All(p => p.State != ItemStatus.NotScanned);
 
                 // For a misdirected shipment, completeness means the piece count matches the
                 // shipment's list.

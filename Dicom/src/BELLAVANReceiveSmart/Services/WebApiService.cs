@@ -207,7 +207,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                 }
                 // Code "0" means success. Any other code that is not a misdirect becomes a
                 // ServiceException with the server message.
-                if(status.StatusCode == 0.ToString())
+                if(status.StatusCode == StatusCode.Success.ToString())
                     return res.Shipment;
                 
                 throw new ServiceException(status.Message);
