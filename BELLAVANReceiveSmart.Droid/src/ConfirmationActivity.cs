@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Widget;
 using CALMENO.Mobile.Routing;
 using Dicom.BELLAVANReceiveSmart.Services;
-using ApiResponse = Dicom.BELLAVANReceiveSmart.Services.ResponseStatus;
 
 namespace Dicom.BELLAVANReceiveSmart.Droid
 {
@@ -24,8 +23,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
             base.OnCreate(savedInstanceState);
 
             Title = "Confirmation";
-            var nav = Resources.GetDrawable(Resource.Drawable.cancel_icon);
-            Icon = nav;
+            Icon = Resources.GetDrawable(Resource.Drawable.cancel_icon);
 
             var transaction = BELLAVANReceiveSmartApp.Service.CurrentTransaction;
             this.SetText(Resource.Id.shipDate, transaction.Shipment.ShipDate);
@@ -74,7 +72,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
         /// <summary>
         /// Progress comes from the service's commit events, from 0 to 100.
         /// </summary>
-        private void CommitStateChanged(object sender, Dicom.BELLAVANReceiveSmart.Services.CommitStateEventArgs e)
+        private void CommitStateChanged(object sender, CommitStateEventArgs e)
         {
             ProgressBar.Progress = e.CompletionPercentage;
         }

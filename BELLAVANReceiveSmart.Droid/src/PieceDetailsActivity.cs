@@ -396,10 +396,10 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
             if (realImage.Width > MAX_IMAGE_WIDTH || realImage.Height > MAX_IMAGE_HEIGHT)
             {
                 float ratio = Math.Min(
-                        (float)MAX_IMAGE_WIDTH / realImage.Width,
-                        (float)MAX_IMAGE_HEIGHT / realImage.Height);
-                int width = (int)Math.Round((double)(ratio * realImage.Width));
-                int height = (int)Math.Round((double)(ratio * realImage.Height));
+                        MAX_IMAGE_WIDTH / realImage.Width,
+                        MAX_IMAGE_HEIGHT / realImage.Height);
+                int width = (int)Math.Round(ratio * realImage.Width);
+                int height = (int)Math.Round(ratio * realImage.Height);
                 return CreateScaledBitmap(realImage, width, height, true);
             }
 

@@ -117,7 +117,6 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 		}
 
 		private void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e) {
-			var piece = this.transaction.Pieces[e.Position];
 			this.transaction.Pieces.SetSelected(e.Position);
 			(this.Activity as BaseAppCompatActivity).GoTo(CALMENO.Mobile.Routing.Screens.Piece, this.model);
 		}
@@ -130,9 +129,9 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 		}
 
 		public bool OnEditorAction(TextView v, ImeAction actionId, KeyEvent e) {
-			if (actionId == Android.Views.InputMethods.ImeAction.Next ||
-			    actionId == Android.Views.InputMethods.ImeAction.ImeNull ||
-			    actionId == Android.Views.InputMethods.ImeAction.Done) {
+			if (actionId == ImeAction.Next ||
+			    actionId == ImeAction.ImeNull ||
+			    actionId == ImeAction.Done) {
 				if (this.etWayBill.Text.IsNotNullEmpty()) {
 					this.ResolveItem(this.etWayBill.Text, EntryType.Keyboard);
 					this.etWayBill.Text = String.Empty;

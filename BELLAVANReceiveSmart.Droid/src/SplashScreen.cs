@@ -41,7 +41,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
                     WebApiService.Token = SharedPreferences.StringForKey(SharedPreferencesKeys.LOGIN_KEY);
                     // Re-link the service's current transaction to the restored scan model so both
                     // refer to the same transaction.
-                    if (AppRouter.ViewModelForScreen(Screens.Scan) as ShipmentReconciliationViewModel is var scanModel && scanModel.IsNotNull())
+                    if (AppRouter.ViewModelForScreen(Screens.Scan) is ShipmentReconciliationViewModel scanModel)
                     {
                         BELLAVANReceiveSmartApp.Service.CurrentTransaction = scanModel.CurrentTransaction;
                         if(scanModel.DisplayedTransaction.IsNotNull())

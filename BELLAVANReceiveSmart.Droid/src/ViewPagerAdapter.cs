@@ -26,7 +26,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 		/// order.
 		/// </summary>
 		public override Fragment GetItem(int position) {
-			return this.fragmentList[position] as Fragment;
+			return this.fragmentList[position];
 		}
 
 		public override int Count {

@@ -48,7 +48,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
         }
         #endregion
 
-        #region Contants and computed variables.
+        #region Constants and computed variables.
         private const string SHIPMENT_URL = "/247secure/jd_mobile_app.html";
 
         private const string SERVICE_URL = "https://logistics.example";
@@ -117,7 +117,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
         /// <param name="password">Password.</param>
         public async Task<Login> Login(string username, string password)
         {
-            var login = await RestRequest
+            var res = await RestRequest
                 .For(this, ServiceUrl)
                 .WithXForm()
                 .Post(SHIPMENT_URL)
@@ -126,7 +126,6 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                 .BodyParam("password", password)
                 .ExecuteClean<LoginDTO>();
 
-            var res = login;
             // Status can be on the top-level DTO or on the nested Login object, so both are
             // checked.
             var status = ResolveStatus(res, () => res.Login);
@@ -179,7 +178,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
         /// <param name="probill">Probill or reference number.</param>
         public async Task<Shipment> GetShipment(string probill)
         {
-            var getShipment = await RestRequest
+            var res = await RestRequest
                 .For(this, ServiceUrl)
                 .WithXForm()
                 .Post(SHIPMENT_URL)
@@ -188,7 +187,6 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                 .QueryParam("refnum", probill)
                 .ExecuteClean<ShipmentDTO>();
             
-            var res = getShipment;
             var status = ResolveStatus(res, () => res.Shipment);
             if (status != null)
             {

@@ -97,9 +97,8 @@ namespace Dicom.Express.Services
 
 			Exception responseException = null;
 
-			HttpResponseMessage response = null;
 			var isValidResponse = true;
-			response = await GetResponse(request, url);
+			var response = await GetResponse(request, url);
 			
 			
 			
@@ -148,8 +147,7 @@ namespace Dicom.Express.Services
             var url = request.BaseUrl;
 
             Exception responseException = null;
-            HttpResponseMessage response = null;
-            response = await GetResponse(request, url);
+            var response = await GetResponse(request, url);
             var isValidResponse = true;
             var result = default(T);
             try
@@ -313,8 +311,7 @@ namespace Dicom.Express.Services
 					string content = JsonConvert.SerializeObject(request.Body);
 
 
-					var mcontent = new StringContent(content, System.Text.Encoding.UTF8);
-					message.Content = mcontent;
+					message.Content = new StringContent(content, System.Text.Encoding.UTF8);
 					message.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 				}
 				else if (request.RequestFormat == DataFormat.XForm)
