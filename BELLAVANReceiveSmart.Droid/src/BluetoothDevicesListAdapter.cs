@@ -28,7 +28,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 		/// <summary>
 		/// The local adapter's address with colons removed.
 		/// </summary>
-		public string HostAddres { get; set; }
+		public string HostAddress { get; set; }
 
 		public BluetoothDevicesListAdapter(Activity context)
 		{
@@ -48,7 +48,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 			var adapter = BluetoothAdapter.DefaultAdapter;
 			if (adapter != null)
 			{
-				HostAddres = adapter.Address.Replace(":","");
+				HostAddress = adapter.Address.Replace(":","");
 				var pairedDevices = adapter.BondedDevices;
 
                 if (pairedDevices.Count > 0)
@@ -84,10 +84,10 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 			View view = context.LayoutInflater.Inflate(Resource.Layout.bluetoothdevice_list, null);
 
 			view.SetText(Resource.Id.txt_name, this[position].ToString());
-			var checkmk = view.FindViewById<ImageView>(Resource.Id.btn_circle);
+			var checkmark = view.FindViewById<ImageView>(Resource.Id.btn_circle);
 			// The selection is matched by reference, so it holds only for instances from this
 			// list.
-			checkmk.Visibility = device == SelectedItem ? ViewStates.Visible : ViewStates.Invisible;
+			checkmark.Visibility = device == SelectedItem ? ViewStates.Visible : ViewStates.Invisible;
 
 			return view;	
 		}

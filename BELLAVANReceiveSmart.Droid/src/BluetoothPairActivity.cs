@@ -16,7 +16,7 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 	public class BluetoothPairActivity : BaseAppCompatActivity
 	{
 		BluetoothDevicesListAdapter listAdapter;
-        PairingBroadcastReceiver broadcastReveiver;
+        PairingBroadcastReceiver broadcastReceiver;
 
         IMenuItem btnPair;
 
@@ -44,13 +44,13 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
 
 		void RegisterBroadcastReceiver(string eventId)
 		{
-			if (broadcastReveiver.IsNull()) 
+			if (broadcastReceiver.IsNull()) 
 			{
-				broadcastReveiver = new PairingBroadcastReceiver();
-				broadcastReveiver.OnReceiveMessage += OnBroadcastMessage;
+				broadcastReceiver = new PairingBroadcastReceiver();
+				broadcastReceiver.OnReceiveMessage += OnBroadcastMessage;
 			}
 			IntentFilter intentFilter = new IntentFilter(eventId);
-			this.RegisterReceiver(broadcastReveiver, intentFilter);
+			this.RegisterReceiver(broadcastReceiver, intentFilter);
 		}
         
 		void OnBroadcastMessage(object sender, PairingEventArgs e)
@@ -121,8 +121,8 @@ namespace Dicom.BELLAVANReceiveSmart.Droid
         {
             base.OnDestroy();
 			// A single UnregisterReceiver call removes the receiver from both registered actions.
-			broadcastReveiver.OnReceiveMessage -= OnBroadcastMessage;
-			this.UnregisterReceiver(broadcastReveiver);
+			broadcastReceiver.OnReceiveMessage -= OnBroadcastMessage;
+			this.UnregisterReceiver(broadcastReceiver);
         }
 		
 		public override void OnBackPressed()

@@ -151,8 +151,8 @@ namespace Dicom.BELLAVANReceiveSmart.Droid {
 			// Once the transaction is resolved, only a piece already listed in state "19" may be
 			// scanned again.
 			if (this.transaction.IsResolved) {
-				var error = this.transaction.Pieces.FirstOrDefault(p => p.Waybill == waybill);
-				if (error.IsNull() || error.State != ItemStatus.NotReceived) {
+				var piece = this.transaction.Pieces.FirstOrDefault(p => p.Waybill == waybill);
+				if (piece.IsNull() || piece.State != ItemStatus.NotReceived) {
 					Toast.MakeText(this.Activity, "Only missing items may be scanned", ToastLength.Long).Show();
 					return;
 				}

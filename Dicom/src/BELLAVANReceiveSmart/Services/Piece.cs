@@ -102,7 +102,7 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                 var length = stream.Length;
                 stream.Dispose();
                 // Default name, e.g. "R1_03052021101500_damaged_W9_1_20480.jpg".
-                var imgnewnametemp = string.Format("{0}_{1}_{2}_{3}_{4}_{5}.{6}", refnum, datetime, evt, parcelID, counter, length, ext);
+                var uploadName = string.Format("{0}_{1}_{2}_{3}_{4}_{5}.{6}", refnum, datetime, evt, parcelID, counter, length, ext);
 
                 if (this.State == ItemStatus.NoLabel)
                 {
@@ -128,14 +128,14 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                     {
                         o = "0";
                     }
-                    imgnewnametemp = string.Format("{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}.{8}", refnum, datetime, evt, d, ps, p, o, counter, ext);
+                    uploadName = string.Format("{0}_{1}_{2}_{3}_{4}_{5}_{6}_{7}.{8}", refnum, datetime, evt, d, ps, p, o, counter, ext);
                 }
                 else if (this.State == ItemStatus.Misdirected)
                 {
                     // Misdirected names carry no event text.
-                    imgnewnametemp = string.Format("{0}_{1}_{2}_{3}_{4}.{5}", refnum, datetime, parcelID, counter, length, ext);
+                    uploadName = string.Format("{0}_{1}_{2}_{3}_{4}.{5}", refnum, datetime, parcelID, counter, length, ext);
                 }
-                result.Add(new Tuple<string, string>(img, imgnewnametemp));
+                result.Add(new Tuple<string, string>(img, uploadName));
                 counter++;
             }
 

@@ -119,9 +119,9 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                     valid = Pieces.Count == this.Shipment.Pieces.Count;
                 }
 
-                var valid2 = Pieces.All(p => !p.RequiresImage || (p.RequiresImage && p.ImagePaths.Count > 0));
+                var hasImages = Pieces.All(p => !p.RequiresImage || (p.RequiresImage && p.ImagePaths.Count > 0));
 
-                return valid && valid2;
+                return valid && hasImages;
             }
         }
 
@@ -208,30 +208,30 @@ namespace Dicom.BELLAVANReceiveSmart.Services
 
         public async Task<Piece> SetPiece(string waybill, string state, bool isAlien, ScanTransaction otherTrans)
         {
-            var pte = this.Pieces.FirstOrDefault(p => p.Waybill == waybill);
+            var existing = this.Pieces.FirstOrDefault(p => p.Waybill == waybill);
 
             // No-label pieces always get a new entry, since many may share an empty waybill.
-            if (state != ItemStatus.NoLabel && pte != null)
+            if (state != ItemStatus.NoLabel && existing != null)
             {
-                pte.State = state;
-                pte.ScanTime = DateTime.Now;
-                return pte;
+                existing.State = state;
+                existing.ScanTime = DateTime.Now;
+                return existing;
             }
             else
             {
                 //handle no label case
-                var w = new Piece { Waybill = waybill, State = state };
-                this.Pieces.Add(w);
-                w.ScanTime = DateTime.Now;
-                w.IsAlien = isAlien;
+                var piece = new Piece { Waybill = waybill, State = state };
+                this.Pieces.Add(piece);
+                piece.ScanTime = DateTime.Now;
+                piece.IsAlien = isAlien;
 
                 // The same Piece object goes in both lists, so a state change shows in both.
                 if (otherTrans != null)
                 {
-                    otherTrans.Pieces.Add(w);
+                    otherTrans.Pieces.Add(piece);
                 }
 
-                return w;
+                return piece;
             }
         }
 
@@ -245,9 +245,9 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                 this.Pieces.Remove(p);
             }
 
-            foreach (var p1 in this.OtherTransactions)
+            foreach (var other in this.OtherTransactions)
             {
-                p1.RemovePiece(p);
+                other.RemovePiece(p);
             }
         }
 

@@ -297,11 +297,11 @@ namespace Dicom.BELLAVANReceiveSmart.Services
                             SendCommitStateChanged(percentage, "Uploading Images", currentIndex, total);
                         };
                         
-                        var secondres = await uploadRequest.ExecuteClean<EmptyDTO>();
-                        if(secondres.IsNotNull())
+                        var uploadResponse = await uploadRequest.ExecuteClean<EmptyDTO>();
+                        if(uploadResponse.IsNotNull())
                         {
                             // A non-null upload response is assumed to carry a Status.
-                            status = secondres.Status.ResponseStatus;
+                            status = uploadResponse.Status.ResponseStatus;
                             statuses.Add(status);
                         }
                         else

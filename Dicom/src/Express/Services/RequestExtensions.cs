@@ -209,7 +209,7 @@ namespace Dicom.Express.Services
 			{
 				// If the resource already contains a query, the new parameters are joined with "&"
 				// instead of starting a new "?".
-				var newUrl = path.Contains("?") ? "&" : "?";
+				var queryString = path.Contains("?") ? "&" : "?";
 
 				List<string> qp = new List<string>();
 				foreach (var p in query)
@@ -219,8 +219,8 @@ namespace Dicom.Express.Services
 					qp.Add(p.Key + "=" + System.Net.WebUtility.UrlEncode(p.Value));
 				}
 
-				newUrl += String.Join("&", qp);
-				path += newUrl;
+				queryString += String.Join("&", qp);
+				path += queryString;
 			}
 			var headers = request.GetHeaders();
 			var method = request.Method.ToString();
@@ -335,9 +335,9 @@ namespace Dicom.Express.Services
 				{
 
 
-					string boundry = "----CCFBound" + Guid.NewGuid().ToString();
+					string boundary = "----CCFBound" + Guid.NewGuid().ToString();
 
-					var content = new MultipartFormDataContent(boundry);
+					var content = new MultipartFormDataContent(boundary);
 					message.Content = content;
 
 					var req_params = request.Parameters.Where(p => p.Type == ParameterType.RequestBody);
